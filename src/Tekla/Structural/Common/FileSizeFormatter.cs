@@ -42,6 +42,10 @@ namespace Tekla.Structural.Common
             {
                 return DefaultFormat(format, arg, formatProvider);
             }
+            catch (FormatException)
+            {
+                return DefaultFormat(format, arg, formatProvider);
+            }
 
             String suffix;
             // Comparisons are strict, so exactly 1024 stays in bytes: "1,024.00  B", while 1536

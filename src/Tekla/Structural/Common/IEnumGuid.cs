@@ -1,0 +1,23 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace Tekla.Structural.Common
+{
+    /// <summary>
+    /// The COM enumerator of GUIDs. Declaration order must match the native vtable order (Next,
+    /// Skip, Reset), because COM calls go by slot position.
+    /// </summary>
+    [Guid(ComNativeMethods.IID_IEnumGuid), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), ComImport]
+    internal interface IEnumGuid
+    {
+        /// <summary>
+        /// Fills guids with up to count items and returns how many it fetched; fewer than count
+        /// means the end was reached.
+        /// </summary>
+        int Next(int count, [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] Guid[] guids);
+
+        void Skip(int count);
+
+        void Reset();
+    }
+}
