@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Tekla.Structural.Common;
 using Xunit;
 
@@ -16,9 +17,24 @@ namespace Tekla.Structural.Common.Tests
     {
         public static readonly RecordingListener Recorder = new RecordingListener();
 
+        /// <summary>
+        /// Mono's file-backed event log, in a fresh temporary folder.
+        /// </summary>
+        public static readonly string EventLogFolder = Path.Combine(Path.GetTempPath(), "eventlog-" + Guid.NewGuid());
+        public static readonly TestEventLogListener EventLog;
+
+        /// <summary>
+        /// Made under Mono's null event log, where no source can be had.
+        /// </summary>
+        public static readonly TestEventLogListener NoSource;
+
         static SharedLog()
         {
-            TeddsLog.Initialize(Recorder);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+            NoSource = new TestEventLogListener("Tedds Tests Nowhere");
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + EventLogFolder);
+            EventLog = new TestEventLogListener("Tedds Tests");
+            TeddsLog.Initialize(Recorder, EventLog, NoSource);
         }
 
         public static void Ensure()
@@ -40,6 +56,18 @@ namespace Tekla.Structural.Common.Tests
         public override void LogException(Exception exception, string action, string value)
         {
             Calls.Add("Exception " + exception.Message + "|" + action + "|" + value);
+        }
+    }
+
+    class TestEventLogListener : TeklaEventLogListener
+    {
+        public TestEventLogListener(string source)
+            : base(source,
+                   CreateMessage(TeddsEventLogId.Startup, "Starting"),
+                   CreateMessage(TeddsEventLogId.Loading, "Loading"),
+                   CreateMessage(TeddsEventLogId.Loaded, "Loaded"),
+                   CreateMessage(TeddsEventLogId.Shutdown, "Shut down"))
+        {
         }
     }
 }

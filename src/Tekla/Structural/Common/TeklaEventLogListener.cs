@@ -46,6 +46,9 @@ namespace Tekla.Structural.Common
 
         protected TeklaEventLogListener(string source, params MessagePair[] messages)
         {
+            // Duplicate keys make ToDictionary throw ArgumentException.
+            _messages = messages.ToDictionary(pair => pair.Key, pair => pair.Message);
+
             try
             {
                 // Creating a source needs administrative rights; a SecurityException or
@@ -65,9 +68,6 @@ namespace Tekla.Structural.Common
             catch (InvalidOperationException)
             {
             }
-
-            // Duplicate keys make ToDictionary throw ArgumentException.
-            _messages = messages.ToDictionary(pair => pair.Key, pair => pair.Message);
         }
 
         public override void Startup()
