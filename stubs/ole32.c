@@ -32,7 +32,6 @@ typedef struct { uint32_t data1; uint16_t data2, data3; uint8_t data4[8]; } GUID
 #define S_FALSE 1
 #define E_NOINTERFACE ((HRESULT)0x80004002)
 #define E_POINTER ((HRESULT)0x80004003)
-#define E_OUTOFMEMORY ((HRESULT)0x8007000E)
 #define REGDB_E_CLASSNOTREG ((HRESULT)0x80040154)
 #define CAT_E_CATIDNOEXIST ((HRESULT)0x80040160)
 #define CAT_E_NODESCRIPTION ((HRESULT)0x80040161)
@@ -72,17 +71,25 @@ static int same(const GUID *a, const GUID *b)
     return memcmp(a, b, sizeof(GUID)) == 0;
 }
 
-/* Appends a copy of item to a growing array; 0 when memory runs out. */
-static int push(void *array, unsigned *count, const void *item, size_t size)
+/* Appends a copy of item to a growing array; a stand-in out of memory gives up. */
+static void push(void *array, unsigned *count, const void *item, size_t size)
 {
     unsigned char *grown = realloc(*(unsigned char **)array, (*count + 1) * size);
 
     if (grown == NULL)
-        return 0;
+        abort();
     memcpy(grown + *count * size, item, size);
     *(unsigned char **)array = grown;
     (*count)++;
-    return 1;
+}
+
+static void *allocate(size_t size)
+{
+    void *memory = calloc(1, size);
+
+    if (memory == NULL)
+        abort();
+    return memory;
 }
 
 static int parse_guid(const char *text, GUID *guid)
@@ -138,17 +145,16 @@ static void unload(Registry *registry)
 }
 
 /* Reads the registry file; a missing setting or file is an empty registry. */
-static HRESULT load(Registry *registry)
+static void load(Registry *registry)
 {
     const char *path = getenv("OLE32_REGISTRY");
     char line[1024], keyword[16], first[64], second[64];
     FILE *file;
-    HRESULT result = S_OK;
 
     memset(registry, 0, sizeof(*registry));
     if (path == NULL || (file = fopen(path, "r")) == NULL)
-        return S_OK;
-    while (result == S_OK && fgets(line, sizeof(line), file) != NULL)
+        return;
+    while (fgets(line, sizeof(line), file) != NULL)
     {
         int offset = 0;
         char *rest, *end;
@@ -166,8 +172,7 @@ static HRESULT load(Registry *registry)
             category.lcid = (uint32_t)strtoul(rest, &end, 0);
             end += strspn(end, " \t");
             to_utf16(end, category.description, 128);
-            if (!push(&registry->categories, &registry->categoryCount, &category, sizeof(category)))
-                result = E_OUTOFMEMORY;
+            push(&registry->categories, &registry->categoryCount, &category, sizeof(category));
         }
         else if (strcmp(keyword, "class") == 0)
         {
@@ -176,23 +181,17 @@ static HRESULT load(Registry *registry)
             if (!parse_guid(first, &class.id))
                 continue;
             sscanf(rest, "%127s", class.progid);
-            if (!push(&registry->classes, &registry->classCount, &class, sizeof(class)))
-                result = E_OUTOFMEMORY;
+            push(&registry->classes, &registry->classCount, &class, sizeof(class));
         }
         else if (strcmp(keyword, "implements") == 0 || strcmp(keyword, "requires") == 0)
         {
             Link link = { .required = keyword[0] == 'r' };
 
-            if (sscanf(rest, "%63s", second) != 1 || !parse_guid(first, &link.clsid) || !parse_guid(second, &link.catid))
-                continue;
-            if (!push(&registry->links, &registry->linkCount, &link, sizeof(link)))
-                result = E_OUTOFMEMORY;
+            if (sscanf(rest, "%63s", second) == 1 && parse_guid(first, &link.clsid) && parse_guid(second, &link.catid))
+                push(&registry->links, &registry->linkCount, &link, sizeof(link));
         }
     }
     fclose(file);
-    if (result != S_OK)
-        unload(registry);
-    return result;
 }
 
 static int contains(int count, const GUID *list, const GUID *id)
@@ -298,16 +297,11 @@ static const struct
     HRESULT (*Reset)(Object *);
 } enum_vtbl = { query_interface, add_ref, release, enum_next, enum_skip, enum_reset };
 
-/* Hands out an enumerator that owns items; frees items when it cannot. */
+/* Hands out an enumerator that owns items. */
 static HRESULT new_enumerator(const GUID *iid, size_t size, unsigned count, void *items, Object **out)
 {
-    Object *enumerator = calloc(1, sizeof(Object));
+    Object *enumerator = allocate(sizeof(Object));
 
-    if (enumerator == NULL)
-    {
-        free(items);
-        return E_OUTOFMEMORY;
-    }
     enumerator->vtbl = &enum_vtbl;
     enumerator->refs = 1;
     enumerator->iid = iid;
@@ -325,33 +319,24 @@ static HRESULT enum_categories(Object *self, uint32_t lcid, Object **out)
     Registry registry;
     CategoryInfo *found = NULL;
     unsigned count = 0, i;
-    HRESULT result;
 
     (void)self;
-    if ((result = load(&registry)) != S_OK)
-        return result;
-    for (i = 0; i < registry.categoryCount && result == S_OK; i++)
-        if (registry.categories[i].lcid == lcid && !push(&found, &count, &registry.categories[i], sizeof(CategoryInfo)))
-            result = E_OUTOFMEMORY;
+    load(&registry);
+    for (i = 0; i < registry.categoryCount; i++)
+        if (registry.categories[i].lcid == lcid)
+            push(&found, &count, &registry.categories[i], sizeof(CategoryInfo));
     unload(&registry);
-    if (result != S_OK)
-    {
-        free(found);
-        return result;
-    }
     return new_enumerator(&IID_IEnumCATEGORYINFO, sizeof(CategoryInfo), count, found, out);
 }
 
 static HRESULT get_category_desc(Object *self, const GUID *catid, uint32_t lcid, WCHAR **description)
 {
     Registry registry;
-    HRESULT result;
+    HRESULT result = CAT_E_CATIDNOEXIST;
     unsigned i;
 
     (void)self;
-    if ((result = load(&registry)) != S_OK)
-        return result;
-    result = CAT_E_CATIDNOEXIST;
+    load(&registry);
     for (i = 0; i < registry.categoryCount; i++)
     {
         const CategoryInfo *category = &registry.categories[i];
@@ -362,10 +347,9 @@ static HRESULT get_category_desc(Object *self, const GUID *catid, uint32_t lcid,
         if (category->lcid != lcid)
             continue;
         /* Mono frees a returned string with free(). */
-        *description = malloc(sizeof(category->description));
-        result = *description == NULL ? E_OUTOFMEMORY : S_OK;
-        if (result == S_OK)
-            memcpy(*description, category->description, sizeof(category->description));
+        *description = allocate(sizeof(category->description));
+        memcpy(*description, category->description, sizeof(category->description));
+        result = S_OK;
         break;
     }
     unload(&registry);
@@ -378,21 +362,13 @@ static HRESULT enum_classes_of_categories(Object *self, int implementedCount, co
     Registry registry;
     GUID *found = NULL;
     unsigned count = 0, i;
-    HRESULT result;
 
     (void)self;
-    if ((result = load(&registry)) != S_OK)
-        return result;
-    for (i = 0; i < registry.classCount && result == S_OK; i++)
-        if (is_class_of(&registry, &registry.classes[i].id, implementedCount, implemented, requiredCount, required)
-            && !push(&found, &count, &registry.classes[i].id, sizeof(GUID)))
-            result = E_OUTOFMEMORY;
+    load(&registry);
+    for (i = 0; i < registry.classCount; i++)
+        if (is_class_of(&registry, &registry.classes[i].id, implementedCount, implemented, requiredCount, required))
+            push(&found, &count, &registry.classes[i].id, sizeof(GUID));
     unload(&registry);
-    if (result != S_OK)
-    {
-        free(found);
-        return result;
-    }
     return new_enumerator(&IID_IEnumGUID, sizeof(GUID), count, found, out);
 }
 
@@ -402,11 +378,9 @@ static HRESULT is_class_of_categories(Object *self, const GUID *clsid, int imple
                                       int requiredCount, const GUID *required, int16_t *matched)
 {
     Registry registry;
-    HRESULT result;
 
     (void)self;
-    if ((result = load(&registry)) != S_OK)
-        return result;
+    load(&registry);
     *matched = is_class_of(&registry, clsid, implementedCount, implemented, requiredCount, required) ? -1 : 0;
     unload(&registry);
     return S_OK;
@@ -417,20 +391,12 @@ static HRESULT categories_of_class(const GUID *clsid, int required, Object **out
     Registry registry;
     GUID *found = NULL;
     unsigned count = 0, i;
-    HRESULT result;
 
-    if ((result = load(&registry)) != S_OK)
-        return result;
-    for (i = 0; i < registry.linkCount && result == S_OK; i++)
-        if (same(&registry.links[i].clsid, clsid) && registry.links[i].required == required
-            && !push(&found, &count, &registry.links[i].catid, sizeof(GUID)))
-            result = E_OUTOFMEMORY;
+    load(&registry);
+    for (i = 0; i < registry.linkCount; i++)
+        if (same(&registry.links[i].clsid, clsid) && registry.links[i].required == required)
+            push(&found, &count, &registry.links[i].catid, sizeof(GUID));
     unload(&registry);
-    if (result != S_OK)
-    {
-        free(found);
-        return result;
-    }
     return new_enumerator(&IID_IEnumGUID, sizeof(GUID), count, found, out);
 }
 
@@ -476,8 +442,7 @@ HRESULT CoCreateInstance(const GUID *clsid, void *outer, unsigned int context, c
     *out = NULL;
     if (!same(clsid, &CLSID_StdComponentCategoriesMgr))
         return REGDB_E_CLASSNOTREG;
-    if ((manager = calloc(1, sizeof(Object))) == NULL)
-        return E_OUTOFMEMORY;
+    manager = allocate(sizeof(Object));
     manager->vtbl = &manager_vtbl;
     manager->refs = 1;
     manager->iid = &IID_ICatInformation;
@@ -489,21 +454,18 @@ HRESULT CoCreateInstance(const GUID *clsid, void *outer, unsigned int context, c
 HRESULT ProgIDFromCLSID(const GUID *clsid, WCHAR **progid)
 {
     Registry registry;
-    HRESULT result;
+    HRESULT result = REGDB_E_CLASSNOTREG;
     unsigned i;
 
-    if ((result = load(&registry)) != S_OK)
-        return result;
-    result = REGDB_E_CLASSNOTREG;
+    load(&registry);
     for (i = 0; i < registry.classCount; i++)
     {
         if (!same(&registry.classes[i].id, clsid) || registry.classes[i].progid[0] == 0)
             continue;
         /* Mono frees a returned string with free(). */
-        *progid = malloc(sizeof(registry.classes[i].progid) * sizeof(WCHAR));
-        result = *progid == NULL ? E_OUTOFMEMORY : S_OK;
-        if (result == S_OK)
-            to_utf16(registry.classes[i].progid, *progid, sizeof(registry.classes[i].progid));
+        *progid = allocate(sizeof(registry.classes[i].progid) * sizeof(WCHAR));
+        to_utf16(registry.classes[i].progid, *progid, sizeof(registry.classes[i].progid));
+        result = S_OK;
         break;
     }
     unload(&registry);
