@@ -64,8 +64,7 @@ namespace Tekla.Structural.Common.Tests
         public void NestedContextsDisposeInnermostFirst()
         {
             var outer = new ScopeContext(Manifest());
-            // XPThemes.manifest is absent from Mono's folder.
-            var inner = new ThemingActivationContext();
+            var inner = new ScopeContext(Manifest());
             Assert.NotEqual(IntPtr.Zero, Cookie(inner));
 
             inner.Dispose();

@@ -136,7 +136,7 @@ namespace Tekla.Structural.Common
             _manifest = manifest;
 
             IntPtr handle = ActivationContextHandle;
-            if (handle == _invalidHandle || !Kernel32NativeMethods.ActivateActivationContext(handle, out _cookie))
+            if (handle == IntPtr.Zero || !Kernel32NativeMethods.ActivateActivationContext(handle, out _cookie))
                 _cookie = IntPtr.Zero;
         }
 
@@ -151,8 +151,9 @@ namespace Tekla.Structural.Common
         protected override void Dispose(bool disposing)
         {
             // The cookie is cleared only when deactivation succeeds, so a failed deactivation
-            // keeps it for a later Dispose call.
-            if (_cookie != IntPtr.Zero && Kernel32NativeMethods.DeactivateActivationContext(0, _cookie))
+            // keeps it for a later Dispose call. The finalizer (disposing false) runs on another
+            // thread than the one that activated, so it does not deactivate.
+            if (disposing && _cookie != IntPtr.Zero && Kernel32NativeMethods.DeactivateActivationContext(0, _cookie))
                 _cookie = IntPtr.Zero;
 
             base.Dispose(disposing);

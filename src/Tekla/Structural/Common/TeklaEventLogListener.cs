@@ -191,7 +191,7 @@ namespace Tekla.Structural.Common
         /// </param>
         protected virtual void Dispose(bool disposing)
         {
-            if (_log != null)
+            if (disposing && _log != null)
                 _log.Dispose();
 
             _disposed = true;
