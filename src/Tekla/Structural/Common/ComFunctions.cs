@@ -173,9 +173,9 @@ namespace Tekla.Structural.Common
         /// Lazy iterator: Reset runs when enumeration starts, and every new enumeration of the same
         /// result resets and reuses the same COM enumerator.
         /// </summary>
-        static IEnumerable<TType> Get<TType>(Action reseter, Func<int, TType[], int> getter, int size)
+        static IEnumerable<TType> Get<TType>(Action resetter, Func<int, TType[], int> getter, int size)
         {
-            reseter();
+            resetter();
 
             // One buffer reused for every batch; items are yielded before the next refill
             // overwrites them.

@@ -247,7 +247,7 @@ namespace Tekla.Structural.Common
         public ActivationContextFlags Flags;
         public String Source;
         public ushort ProcessorArchitecture;
-        public ushort LanguaeId;
+        public ushort LanguageId;
         public String AssemblyDirectory;
         public String ResourceName;
         public String ApplicationName;

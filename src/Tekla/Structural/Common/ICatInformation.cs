@@ -20,7 +20,7 @@ namespace Tekla.Structural.Common
             int countImplemented,
             [MarshalAs(UnmanagedType.LPArray)] Guid[] implementedCategories,
             int countRequired,
-            [MarshalAs(UnmanagedType.LPArray)] Guid[] reguiredCategories
+            [MarshalAs(UnmanagedType.LPArray)] Guid[] requiredCategories
             );
 
         bool IsClassOfCategories(
@@ -28,7 +28,7 @@ namespace Tekla.Structural.Common
             int          countImplemented,
             [MarshalAs(UnmanagedType.LPArray)] Guid[] implementedCategories,
             int          countRequired,
-            [MarshalAs(UnmanagedType.LPArray)] Guid[] reguiredCategories
+            [MarshalAs(UnmanagedType.LPArray)] Guid[] requiredCategories
             );
 
         IEnumGuid EnumImplCategoriesOfClass(ref Guid classId);
