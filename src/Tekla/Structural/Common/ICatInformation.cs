@@ -6,7 +6,7 @@ namespace Tekla.Structural.Common
     /// <summary>
     /// Declaration order must match the native vtable order, because COM calls go by slot position.
     /// </summary>
-    [Guid("0002E013-0000-0000-C000-000000000046"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), ComImport]
+    [Guid(ComNativeMethods.IID_ICatInformation), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), ComImport]
     internal interface ICatInformation
     {
         IEnumCategoryInfo EnumCategories(int localeId);
