@@ -4,7 +4,6 @@ using System.Security;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Security.Permissions;
-using System.Runtime.InteropServices;
 using System.IO;
 using Tekla.Structural.Common;
 
